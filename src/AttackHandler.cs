@@ -422,8 +422,7 @@ public class AttackHandler : MonoBehaviour
     [ContextMenu("Update All Drones")]
     public void UpdateAllDrones()
     {
-        // drones is never filled here, so this relies on it having been assigned before it is
-        // called.
+        drones = GameObject.FindGameObjectsWithTag("Drone");
         for (int i = 0; i < drones.Length; i++)
         {
             drones[i].GetComponent<DroneMove>().UpdateSettings(this.speed, this.angularSpeed, this.acceleration, this.stoppingDistance, this.autoBraking, this.baseOffset);

@@ -61,5 +61,11 @@ public class DroneRushUI : MonoBehaviour
         settingsMenu.SetActive(true);
     }
 
+    public void CloseSettings()
+    {
+        settingsMenu.SetActive(false);
+        tempGroup.SetActive(true);
+    }
+
   
 }
