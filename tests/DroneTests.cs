@@ -24,9 +24,11 @@ public class DroneTests : Play
         });
         Run("frames 150");
         Assert.Equal(5, Drones.Length);
-        Assert.Equal(2, attack.spawnInterval);
-        Assert.Equal("Total Drones: 5", Find<TextMeshProUGUI>("Total").text);
-        Assert.Equal("Active Drones: 5", Find<TextMeshProUGUI>("Active").text);
+        Run("frames 150");
+        Assert.Equal(9, Drones.Length);
+        Assert.Equal(2.5f, attack.spawnInterval);
+        Assert.Equal("Total Drones: 9", Find<TextMeshProUGUI>("Total").text);
+        Assert.Equal("Active Drones: 9", Find<TextMeshProUGUI>("Active").text);
         Assert.Equal("0", Find<TextMeshProUGUI>("Points").text);
     }
 

@@ -41,7 +41,7 @@ public class RoundTests : Play
         Assert.Equal(30, movement.speed);
         Run("press RightControl", "frames 30");
         Assert.InRange(movement.speed, 50, 70);
-        Run("release LeftShift", "hold RightAlt", "frames 10");
+        Run("release LeftShift", "hold RightAlt", "frames 3");
         Assert.Equal(6, movement.speed);
         Run("release RightAlt", "frames 1", "press Space", "frames 24");
         Assert.InRange(player.position.y - 1, 4.5f, 5);
@@ -121,8 +121,12 @@ public class RoundTests : Play
         Assert.Equal(2, Drones.Length);
         Assert.Equal(paused + 0.02f, timer.time, 4);
         Find<CustomEventSystem>("ServerGameHandler").GameEnded();
+        var pauses = 0;
+        CustomEventSystem.PauseStateChanged count = (sender, state) => pauses++;
+        CustomEventSystem.OnPauseStateChange += count;
         Run("press Escape", "frames 2");
-        Assert.False(Shown("PauseMenu"));
+        CustomEventSystem.OnPauseStateChange -= count;
+        Assert.Equal(0, pauses);
     }
 
     [Fact]
