@@ -39,7 +39,7 @@ namespace UnityEngine
             return objects.Where(o => InScene(o) && o.activeInHierarchy);
         }
 
-        internal static IEnumerable<T> Live<T>() where T : Component
+        internal static List<T> Live<T>() where T : Component
         {
             return components.OfType<T>().Where(Runs).ToList();
         }

@@ -46,9 +46,9 @@ namespace UnityEngine
         /// <summary>
         /// Components of type T on active objects of the scene, in the order they were added.
         /// </summary>
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>() where T : Component
         {
-            return Engine.components.OfType<T>().Where(c => Engine.Runs((Component)(Object)c)).ToArray();
+            return Engine.Live<T>().ToArray();
         }
 
         public override string ToString()

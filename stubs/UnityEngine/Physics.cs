@@ -195,7 +195,7 @@ namespace UnityEngine
                 body.transform.position += body.velocity * deltaTime;
             }
 
-            var colliders = Engine.Live<Collider>().ToList();
+            var colliders = Engine.Live<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             for (var i = 0; i < colliders.Count; i++)
             {
