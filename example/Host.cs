@@ -38,7 +38,7 @@ public static class Host
                     break;
                 case "press":
                     Pressed.Add(Enum.Parse<KeyCode>(words[1]));
-                    Input.SetKey(Enum.Parse<KeyCode>(words[1]), true);
+                    Input.SetKey(Pressed[^1], true);
                     break;
                 case "hold":
                 case "release":

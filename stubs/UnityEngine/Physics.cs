@@ -54,8 +54,8 @@ namespace UnityEngine
     /// </summary>
     public class CharacterController : Collider
     {
-        public float radius = 0.5f;
-        public float height = 2;
+        private readonly float radius = 0.5f;
+        private readonly float height = 2;
         private Vector3 frameMotion;
         private int frame = -1;
 
