@@ -20,15 +20,16 @@ public class BaseMenuHandler : MonoBehaviour
         {
             GameObject child = transform.GetChild(i).gameObject;
             Debug.Log(child + ", " + child.name);
-            // Children whose names start with "m_" are registered as menus. A name shorter than
-            // two characters makes Substring throw.
-            if (child.name.Substring(0, 2) == "m_")
+            // Children whose names start with "m_" are registered as menus.
+            if (child.name.StartsWith("m_"))
             {
                 menus.Add(child);
-                Debug.Log("Found menu " + child.name.Substring(3));
+                Debug.Log("Found menu " + child.name.Substring(2));
             }
 
         }
+
+        loadingScreen = transform.Find("m_Loading Screen").gameObject;
     }
 
     protected virtual void Update()
@@ -71,13 +72,12 @@ public class BaseMenuHandler : MonoBehaviour
     /// <param name="currentName">Accepts the current menu's name, whichever parent page you are currently on.</param>
     public virtual void BackButton(string currentName)
     {
-        // Find returns null for an unknown name, so this line throws before reaching the log.
-        if (transform.Find(currentName).transform.parent.gameObject.name is null)
+        if (transform.Find(currentName) is null)
         {
             Debug.LogError("I couldn't find target menu object! (");
             return;
         }
-        else if (transform.Find(currentName).transform.parent.gameObject.name.Substring(0, 2) != "m_")
+        else if (!transform.Find(currentName).transform.parent.gameObject.name.StartsWith("m_"))
         {
 
             // The parent must itself be a menu, named with the "m_" prefix.

@@ -69,9 +69,8 @@ public class CinematicHandler : MonoBehaviour
                     cinematic = Cinematics.NONE;
                 }
                 
-                // If the lerp left the position unchanged this frame, the camera is nudged up 5
-                // units instead.
-                if (startPos == gameObject.transform.position)
+                // If the camera did not take the new position, it is nudged up 5 units instead.
+                if (gameObject.transform.position != newPos)
                 {
                     Debug.LogWarning("Failing to move camera! Attempting to just manually adjust it");
                     gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 5f, gameObject.transform.position.z);

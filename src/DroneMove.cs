@@ -189,7 +189,7 @@ public class DroneMove : MonoBehaviour
         }
         else
         {
-            _navMeshAgent.isStopped = true;
+            if (_navMeshAgent != null) { _navMeshAgent.isStopped = true; }
         }
     }
     #endregion
@@ -218,7 +218,7 @@ public class DroneMove : MonoBehaviour
         else if (other.gameObject.tag == "Drone" && destroyOnDroneToDrone) 
         { 
             Destroy(other.gameObject);
-            transform.Find("ServerGameHandler").Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject);
+            GameObject.FindGameObjectWithTag("Handler").transform.Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject);
             queDestroy = true;
 
         }
@@ -277,7 +277,7 @@ public class DroneMove : MonoBehaviour
 
             if (printColliderTriggers) Debug.LogWarning("Controller Collider Detected");
             if (other.gameObject.CompareTag("Player") || other.gameObject.CompareTag("PlayerBody")) { other.transform.Find("Handlers").gameObject.SendMessage("Dead"); queDestroy = true; }
-            if (other.gameObject.tag == "Drone" && destroyOnDroneToDrone) { other.gameObject.SendMessage("DestroyI"); transform.Find("ServerGameHandler").Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject); queDestroy = true; }
+            if (other.gameObject.tag == "Drone" && destroyOnDroneToDrone) { other.gameObject.SendMessage("DestroyI"); GameObject.FindGameObjectWithTag("Handler").transform.Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject); queDestroy = true; }
             else if (printColliderTriggers) Debug.Log("Other object came in. Name: " + other.gameObject.name + ", Tag: " + other.gameObject.tag);
 
 

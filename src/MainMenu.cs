@@ -28,10 +28,10 @@ public class MainMenu : MonoBehaviour
             Debug.Log(curr + ", " + curr.name);
 
             // if the first two char of the gameobject name == m_ then the gameobject is a menu
-            if (curr.name.Substring(0, 2) == "m_")
+            if (curr.name.StartsWith("m_"))
             {
                 menus.Add(curr); // add new menu to main list of menus for later uses
-                Debug.Log("Found menu " + curr.name.Substring(3));
+                Debug.Log("Found menu " + curr.name.Substring(2));
             }
         }
 
@@ -89,15 +89,15 @@ public class MainMenu : MonoBehaviour
     /// <param name="currentName"> current menu the back button is on</param>
     public void BackButton(string currentName)
     {
-        var targetMenuHome = transform.Find(currentName).transform.parent.gameObject;
+        var targetMenuHome = transform.Find(currentName)?.transform.parent.gameObject;
 
-        if (targetMenuHome.name == null)
+        if (targetMenuHome == null)
         {
             Debug.LogError("I couldn't find target menu object! (");
             return;
         }
 
-        if (targetMenuHome.name.Substring(0, 2) != "m_")
+        if (!targetMenuHome.name.StartsWith("m_"))
         {
             throw new UnityException("I couldn't find parent menu! Does parent menu name start with m_?");
         }

@@ -129,6 +129,18 @@ public class DroneTests : Play
         Assert.False(one);
         Assert.False(other);
         Assert.Equal(6, attack.score);
+        var (third, fourth) = (Drone(meeting), Drone(meeting));
+        foreach (var drone in new[] { third, fourth })
+        {
+            drone.GetComponent<DroneMove>().destroyOnDroneToDrone = true;
+            drone.GetComponent<BoxCollider>().isTrigger = false;
+            drone.AddComponent<Rigidbody>();
+        }
+
+        Run("frames 1");
+        Assert.False(third);
+        Assert.False(fourth);
+        Assert.Equal(12, attack.score);
         attack.DroneToDroneCollision(Scenes.Player, Scenes.Player.transform.Find("Handlers").gameObject);
         Assert.False(Scenes.Player.activeSelf);
     }

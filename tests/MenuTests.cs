@@ -4,6 +4,11 @@ using Xunit;
 
 public class MenuTests : Play
 {
+    private class PlayProbe : MenuHandler
+    {
+        public void Play(GameObject page) => PlayGame(page);
+    }
+
     private static GameObject Page(string path) => Scenes.Menu.transform.Find(path).gameObject;
 
     [Fact]
@@ -25,6 +30,20 @@ public class MenuTests : Play
         Run("click Play");
         Assert.False(Page("m_Main").activeSelf);
         Assert.True(Page("m_Loading Screen").activeSelf);
+        Run("frames 1");
+        Assert.Equal("DroneRush", SceneManager.GetActiveScene().name);
+
+        Load("MainMenu");
+        var menus = new GameObject("Menus");
+        var handler = menus.AddComponent<PlayProbe>();
+        var main = new GameObject("m_Main");
+        var loading = new GameObject("m_Loading Screen");
+        main.transform.parent = loading.transform.parent = menus.transform;
+        loading.SetActive(false);
+        Run("frames 1");
+        handler.Play(main);
+        Assert.False(main.activeSelf);
+        Assert.True(loading.activeSelf);
         Run("frames 1");
         Assert.Equal("DroneRush", SceneManager.GetActiveScene().name);
     }

@@ -185,6 +185,11 @@ public class RoundTests : Play
         var before = OffCourse();
         Run("frames 20");
         Assert.True(OffCourse() < before - 0.4f);
+        var (at, velocity) = (missile.transform.position, missile.GetComponent<Rigidbody>().velocity);
+        Scenes.Player.SetActive(false);
+        Run("frames 2");
+        AssertClose(at + velocity * 0.04f, missile.transform.position);
+        Assert.DoesNotContain("NullReferenceException", Log.ToString());
     }
 
     [Fact]

@@ -47,6 +47,10 @@ namespace Zennelia
         private void FixedUpdate()
         {
             target = pickPlayer();
+            if (target == null)
+            {
+                return;
+            }
 
             // The aim point is the target shifted by offset along world z.
             Vector3 rotatedTarget = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z + offset);
