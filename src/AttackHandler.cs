@@ -16,7 +16,7 @@ public class AttackHandler : MonoBehaviour
     public int score;//Game score- Drones you've destroyed(x2)
     
     public GameObject dronePrefab; //Prefab That Holds The Drone
-    private GameObject droneMove; //Attaches To The Clone
+    private GameObject droneClone; //Attaches To The Clone
 
     //Used for settings of NavAgent
     [Header("DroneNavSettings")]
@@ -50,15 +50,15 @@ public class AttackHandler : MonoBehaviour
     private float xMin, xMax, zMin, zMax;//Bounds Of Arena
     private GameObject[] drones;
     /// <summary>
-    /// FindPoint writes tdistance and tempDir at i1 and then increments it, so a fifth call would
-    /// index past the four-slot arrays.
+    /// FindPoint writes rayDistances and rayDirections at rayIndex and then increments it, so a fifth
+    /// call would index past the four-slot arrays.
     /// </summary>
-    private int i2 = 0, i1 = 0;//Used For Spawnpoint Raycast, (i2 backwards raycast)(i1 is increasing raycast)
+    private int backRayIndex = 0, rayIndex = 0;//Used For Spawnpoint Raycast, (backRayIndex backwards raycast)(rayIndex is increasing raycast)
     private float radius = 0;//Used For Raycasting Starting Position of enemies
-    private float tempTime = 0;//Used For Increasing Enemy Counter
-    private float tempTime2 = 0;//Used For Checking spawn interval
-    private float[] tdistance = new float[4];
-    private Vector3[] tempDir = new Vector3[4];
+    private float lastFrameTime = 0;//Used For Increasing Enemy Counter
+    private float spawnTimerStart = 0;//Used For Checking spawn interval
+    private float[] rayDistances = new float[4];
+    private Vector3[] rayDirections = new Vector3[4];
     /// <summary>
     /// Starts at 1 and rises once per batch; it multiplies spawnInterval in the spawn timer check.
     /// </summary>
@@ -128,7 +128,7 @@ public class AttackHandler : MonoBehaviour
         // Must run before the first batch; if the forward ray hits nothing the radius is 1000.
         radius = FindRadius();
         // Marks the start of the grace period, which counts from this frame.
-        tempTime2 = Time.time;
+        spawnTimerStart = Time.time;
         currentBatchAmount = startSpawnAmount;
 
     }
@@ -140,22 +140,22 @@ public class AttackHandler : MonoBehaviour
         if (modeEnabled && !paused && !gameEnded)
         {
             //Wait until after grace period
-            if (Time.time >= gracePeriod + tempTime2 && !started)
+            if (Time.time >= gracePeriod + spawnTimerStart && !started)
             {
                 StartAttacks();
                 started = true;
                 CreateDrone(currentBatchAmount);
                 totalDrones += currentBatchAmount;
-                tempTime2 = Time.time;
+                spawnTimerStart = Time.time;
                 currentBatchAmount += 1;
                 count += 1;
             }
             //Mechanic to check spawn timer
-            tempCount = tempTime / (spawnInterval * count);
-            // A batch is due when tempTime reaches spawnInterval * count + tempTime2. Example:
-            // interval 10, count 2, tempTime2 5 gives a batch once the previous frame's time
-            // reaches 25. tempTime lags Time.time by one frame.
-            if (started && tempTime / (spawnInterval * count + tempTime2) >= 1 && spawnDrones)
+            tempCount = lastFrameTime / (spawnInterval * count);
+            // A batch is due when lastFrameTime reaches spawnInterval * count + spawnTimerStart.
+            // Example: interval 10, count 2, spawnTimerStart 5 gives a batch once the previous
+            // frame's time reaches 25. lastFrameTime lags Time.time by one frame.
+            if (started && lastFrameTime / (spawnInterval * count + spawnTimerStart) >= 1 && spawnDrones)
             {
                 CreateDrone(currentBatchAmount);
                 totalDrones += currentBatchAmount;
@@ -169,13 +169,13 @@ public class AttackHandler : MonoBehaviour
 
             // Debug rays only; they show what FindPoint recorded and every spawn ray that missed
             // the ground.
-            if (tdistance != null)
+            if (rayDistances != null)
             {
 
-                for (int i = 0; i < tdistance.Length; i++)
+                for (int i = 0; i < rayDistances.Length; i++)
                 {
 
-                    Debug.DrawRay(groundHeight.position, transform.TransformDirection(tempDir[i]) * tdistance[i], Color.red);
+                    Debug.DrawRay(groundHeight.position, transform.TransformDirection(rayDirections[i]) * rayDistances[i], Color.red);
                 }
             }
             if (attemptedPoints != null)
@@ -188,7 +188,7 @@ public class AttackHandler : MonoBehaviour
             // Recounted each frame by tag, so drones must carry the "Drone" tag to be counted.
             activeDrones = GameObject.FindGameObjectsWithTag("Drone").Length;
             // Set last so the spawn check on the next frame compares against this frame's time.
-            tempTime = Time.time;
+            lastFrameTime = Time.time;
         }
     }
 
@@ -245,13 +245,13 @@ public class AttackHandler : MonoBehaviour
         {
             RaycastHit spawnGroundhit;
             //start new raycast over map
-            Vector3 raycasPos = (Random.insideUnitCircle * (radius));
-            raycasPos.z = raycasPos.y;
-            raycasPos.y = 300;
-            raycasPos.x += groundHeight.gameObject.transform.position.x;
-            raycasPos.z += groundHeight.gameObject.transform.position.z;
+            Vector3 raycastPos = (Random.insideUnitCircle * (radius));
+            raycastPos.z = raycastPos.y;
+            raycastPos.y = 300;
+            raycastPos.x += groundHeight.gameObject.transform.position.x;
+            raycastPos.z += groundHeight.gameObject.transform.position.z;
             // The ray reaches 500 down, so ground lower than y = -200 is never found.
-            if (Physics.Raycast(raycasPos, Vector3.down, out spawnGroundhit, 500, spawnGround))
+            if (Physics.Raycast(raycastPos, Vector3.down, out spawnGroundhit, 500, spawnGround))
             //If raycast hit something
             {
                 //new start position, where raycast hit
@@ -260,39 +260,39 @@ public class AttackHandler : MonoBehaviour
                 //set random position
                 spawnObject.transform.position = startPos;
                 //instantiate the drone
-                droneMove = GameObject.Instantiate(dronePrefab, spawnObject.transform.position, spawnObject.transform.rotation);
+                droneClone = GameObject.Instantiate(dronePrefab, spawnObject.transform.position, spawnObject.transform.rotation);
                 //Make sure drone is on navmesh
                 NavMeshHit navHit;
                 // Searches up to 500 units for area mask 1; the drone is destroyed if no navmesh
                 // point is found.
                 if (NavMesh.SamplePosition(spawnObject.transform.position, out navHit, 500, 1))
                 {
-                    droneMove.transform.position = navHit.position;
+                    droneClone.transform.position = navHit.position;
                     //Enable drone
-                    droneMove.AddComponent<NavMeshAgent>();
-                    droneMove.SetActive(true);
-                    DroneMove droneMoveScript = droneMove.GetComponent<DroneMove>();
-                    droneMove.GetComponent<DroneMove>().enabled = true;
+                    droneClone.AddComponent<NavMeshAgent>();
+                    droneClone.SetActive(true);
+                    DroneMove droneMoveScript = droneClone.GetComponent<DroneMove>();
+                    droneClone.GetComponent<DroneMove>().enabled = true;
                     // Loops without yielding, so if the component never reports active and enabled
                     // the frame never ends.
                     do
                     {
                         Debug.Log("Still not enabled");
-                    } while (!droneMove.GetComponent<DroneMove>().isActiveAndEnabled);
+                    } while (!droneClone.GetComponent<DroneMove>().isActiveAndEnabled);
                     droneMoveScript.UpdateSettings(speed, angularSpeed, acceleration, stoppingDistance, autoBraking, baseOffset);
 
 
                 }
                 else {
                     Debug.LogWarning("Failed to get a valid navmesh position");
-                    Destroy(droneMove);
+                    Destroy(droneClone);
 
                 }
             }
             else
             {
                 Debug.Log("Tried spawning drone over map, trying again...");
-                attemptedPoints.Add(raycasPos);
+                attemptedPoints.Add(raycastPos);
             }
         }
     }
@@ -311,12 +311,12 @@ public class AttackHandler : MonoBehaviour
                 for (int i = 0; i < amount; i++)
                 {
                     //start new raycast over map
-                    Vector3 raycasPos = (Random.insideUnitCircle * (radius));
-                    raycasPos.z = raycasPos.y;
-                    raycasPos.y = 300;
-                    raycasPos.x += groundHeight.gameObject.transform.position.x;
-                    raycasPos.z += groundHeight.gameObject.transform.position.z;
-                    if (Physics.Raycast(raycasPos, Vector3.down, out spawnGroundhit, 500, spawnGround))
+                    Vector3 raycastPos = (Random.insideUnitCircle * (radius));
+                    raycastPos.z = raycastPos.y;
+                    raycastPos.y = 300;
+                    raycastPos.x += groundHeight.gameObject.transform.position.x;
+                    raycastPos.z += groundHeight.gameObject.transform.position.z;
+                    if (Physics.Raycast(raycastPos, Vector3.down, out spawnGroundhit, 500, spawnGround))
                     //If raycast hit something
                     {
                         //new start position, where raycast hit
@@ -325,21 +325,21 @@ public class AttackHandler : MonoBehaviour
                         //set random position
                         spawnObject.transform.position = startPos;
                         //instantiate the drone
-                        droneMove = GameObject.Instantiate(dronePrefab, spawnObject.transform.position, spawnObject.transform.rotation);
+                        droneClone = GameObject.Instantiate(dronePrefab, spawnObject.transform.position, spawnObject.transform.rotation);
                         //Make sure drone is on navmesh
                         NavMeshHit navHit;
                         if (NavMesh.SamplePosition(spawnObject.transform.position, out navHit, 500, 1))
                         {
-                            droneMove.transform.position = navHit.position;
+                            droneClone.transform.position = navHit.position;
                             //Enable drone
-                            droneMove.AddComponent<NavMeshAgent>();
-                            droneMove.SetActive(true);
-                            DroneMove droneMoveScript = droneMove.GetComponent<DroneMove>();
-                            droneMove.GetComponent<DroneMove>().enabled = true;
+                            droneClone.AddComponent<NavMeshAgent>();
+                            droneClone.SetActive(true);
+                            DroneMove droneMoveScript = droneClone.GetComponent<DroneMove>();
+                            droneClone.GetComponent<DroneMove>().enabled = true;
                             do
                             {
                                 Debug.Log("Still not enabled");
-                            } while (!droneMove.GetComponent<DroneMove>().isActiveAndEnabled);
+                            } while (!droneClone.GetComponent<DroneMove>().isActiveAndEnabled);
 
                             droneMoveScript.UpdateSettings(speed, angularSpeed, acceleration, stoppingDistance, autoBraking, baseOffset);
 
@@ -349,14 +349,14 @@ public class AttackHandler : MonoBehaviour
                             Debug.LogWarning("Failed to get a valid navmesh position");
                             // Retries the same slot so the batch still reaches the requested size.
                             i -= 1;
-                            Destroy(droneMove);
+                            Destroy(droneClone);
 
                         }
                     }
                     else
                     {
                         Debug.Log("Tried spawning drone over map, trying again...");
-                        attemptedPoints.Add(raycasPos);
+                        attemptedPoints.Add(raycastPos);
                         i -= 1;
                     }
                 }
@@ -374,10 +374,10 @@ public class AttackHandler : MonoBehaviour
         //Starts our raycast
         if (Physics.Raycast(groundHeight.position, groundHeight.TransformDirection(direction), out RaycastHit hit, 1000f, layerMask))
         {
-            tdistance[i1] = hit.distance;
-            tempDir[i1] = direction;
+            rayDistances[rayIndex] = hit.distance;
+            rayDirections[rayIndex] = direction;
             Debug.DrawRay(groundHeight.position, transform.TransformDirection(Vector3.back) * hit.distance, Color.yellow);
-            i1++;
+            rayIndex++;
             Debug.Log("Hit a wall!");
             return hit.point;
 
@@ -385,10 +385,10 @@ public class AttackHandler : MonoBehaviour
         else
         {
 
-            tdistance[i1] = 1000f;
-            tempDir[i1] = direction;
+            rayDistances[rayIndex] = 1000f;
+            rayDirections[rayIndex] = direction;
             Debug.DrawRay(groundHeight.position, transform.TransformDirection(direction) * 1000, Color.white);
-            i1++;
+            rayIndex++;
             Debug.Log("Did not hit a wall");
             return new Vector3(0, 0, 0);
         }
