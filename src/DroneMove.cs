@@ -9,18 +9,18 @@ using UnityEngine.Rendering;
 /// </summary>
 public class DroneMove : MonoBehaviour
 {
-    bool queDestroy;
+    bool queueDestroy;
 
 
     public bool printColliderTriggers = false;
 
     private GameObject _destination;
-    Vector3 destiny = new Vector3();
-    bool destinyHappened;
+    Vector3 destinationPoint = new Vector3();
+    bool destinationAccepted;
     bool lastDestinationSet;
-    bool destinyhappened2;
+    bool destinationSampled;
 
-    bool destinyPending;
+    bool destinationPending;
 
 
 
@@ -35,7 +35,7 @@ public class DroneMove : MonoBehaviour
     #region setup
     void Start()
     {
-        queDestroy = false;
+        queueDestroy = false;
 
         _destination = GameObject.FindGameObjectWithTag("Player");
         
@@ -99,11 +99,11 @@ public class DroneMove : MonoBehaviour
             {
                 // Snaps the player position to the nearest navmesh point within 1000 units,
                 // sampling only areas 0 and 1 (bitmask 3).
-                destinyhappened2 = NavMesh.SamplePosition(_destination.transform.position, out NavMeshHit k, 1000, 3);
-                destinyHappened = _navMeshAgent.SetDestination(k.position);
-                destiny = _navMeshAgent.destination;
+                destinationSampled = NavMesh.SamplePosition(_destination.transform.position, out NavMeshHit hit, 1000, 3);
+                destinationAccepted = _navMeshAgent.SetDestination(hit.position);
+                destinationPoint = _navMeshAgent.destination;
 
-                destinyPending = _navMeshAgent.pathPending;
+                destinationPending = _navMeshAgent.pathPending;
             }
             
 
@@ -121,7 +121,7 @@ public class DroneMove : MonoBehaviour
 
 
         _navMeshAgent.SetDestination(_destination.transform.position);
-        destiny = _navMeshAgent.destination;
+        destinationPoint = _navMeshAgent.destination;
 
 
     }
@@ -161,9 +161,9 @@ public class DroneMove : MonoBehaviour
 
                     // Warp places the agent on the navmesh point nearest the drone within 100
                     // units, searching all areas (mask -1).
-                    if (NavMesh.SamplePosition(this.transform.position, out NavMeshHit k, 100, -1))
+                    if (NavMesh.SamplePosition(this.transform.position, out NavMeshHit hit, 100, -1))
                         {
-                        _navMeshAgent.Warp(k.position);
+                        _navMeshAgent.Warp(hit.position);
                     }
                     else
                     {
@@ -212,14 +212,14 @@ public class DroneMove : MonoBehaviour
         if (other.gameObject.tag == "Player" || other.gameObject.tag == "PlayerBody") 
         { 
             other.transform.Find("Handlers").gameObject.SendMessage("Dead");
-            queDestroy = true;
+            queueDestroy = true;
 
         }
         else if (other.gameObject.tag == "Drone" && destroyOnDroneToDrone) 
         { 
             Destroy(other.gameObject);
             GameObject.FindGameObjectWithTag("Handler").transform.Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject);
-            queDestroy = true;
+            queueDestroy = true;
 
         }
         else if (printColliderTriggers)
@@ -228,9 +228,9 @@ public class DroneMove : MonoBehaviour
         }
 
 
-        // queDestroy is only cleared in Start, so once it is set, every later contact callback
+        // queueDestroy is only cleared in Start, so once it is set, every later contact callback
         // also destroys the drone.
-        if (queDestroy)
+        if (queueDestroy)
         {
             Destroy(this.gameObject);
         }
@@ -244,7 +244,7 @@ public class DroneMove : MonoBehaviour
         if (other.gameObject.tag == "Player" || other.gameObject.tag == "PlayerBody") 
         { 
             other.transform.Find("Handlers").gameObject.SendMessage("Dead"); 
-            queDestroy = true;
+            queueDestroy = true;
 
         }
 
@@ -252,14 +252,14 @@ public class DroneMove : MonoBehaviour
         { 
             other.gameObject.SendMessage("DestroyI");
             GameObject.FindGameObjectWithTag("Handler").transform.Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject);
-            queDestroy = true;
+            queueDestroy = true;
 
         }
         else if(printColliderTriggers)
         {
             Debug.Log("Other object came in. Name: " + other.gameObject.name + ", Tag: " + other.gameObject.tag);
         }
-        if (queDestroy)
+        if (queueDestroy)
         {
             Destroy(this.gameObject);
         }
@@ -276,12 +276,12 @@ public class DroneMove : MonoBehaviour
 
 
             if (printColliderTriggers) Debug.LogWarning("Controller Collider Detected");
-            if (other.gameObject.CompareTag("Player") || other.gameObject.CompareTag("PlayerBody")) { other.transform.Find("Handlers").gameObject.SendMessage("Dead"); queDestroy = true; }
-            if (other.gameObject.tag == "Drone" && destroyOnDroneToDrone) { other.gameObject.SendMessage("DestroyI"); GameObject.FindGameObjectWithTag("Handler").transform.Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject); queDestroy = true; }
+            if (other.gameObject.CompareTag("Player") || other.gameObject.CompareTag("PlayerBody")) { other.transform.Find("Handlers").gameObject.SendMessage("Dead"); queueDestroy = true; }
+            if (other.gameObject.tag == "Drone" && destroyOnDroneToDrone) { other.gameObject.SendMessage("DestroyI"); GameObject.FindGameObjectWithTag("Handler").transform.Find("Attacks").GetComponent<AttackHandler>().DroneToDroneCollision(this.gameObject, other.gameObject); queueDestroy = true; }
             else if (printColliderTriggers) Debug.Log("Other object came in. Name: " + other.gameObject.name + ", Tag: " + other.gameObject.tag);
 
 
-            if (queDestroy)
+            if (queueDestroy)
             {
                 Destroy(this.gameObject);
             }
@@ -293,10 +293,10 @@ public class DroneMove : MonoBehaviour
 
     public GameObject PickTarget()
     {
-        GameObject[] _drones = GameObject.FindGameObjectsWithTag("Drone");
+        GameObject[] drones = GameObject.FindGameObjectsWithTag("Drone");
         // Random.Range with int bounds excludes the upper bound, so the index stays inside the
         // array.
-        return _drones[Random.Range(0, _drones.Length)];
+        return drones[Random.Range(0, drones.Length)];
 
     }
 
@@ -315,7 +315,7 @@ public class DroneMove : MonoBehaviour
     private void OnDrawGizmos()
     {
         // Draws a line to the last destination recorded by SetDestination.
-        Gizmos.DrawLine(this.gameObject.transform.position, destiny);
+        Gizmos.DrawLine(this.gameObject.transform.position, destinationPoint);
     }
 
     /// <summary>
