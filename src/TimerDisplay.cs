@@ -15,8 +15,8 @@ public class TimerDisplay : MonoBehaviour
     bool gameEnded;
     bool paused;
 
-    float tempTime2;
-    float tempTime3;
+    float pauseTime;
+    float resumeTime;
 
     [SerializeField] CustomEventSystem customEventSystem;
 
@@ -35,7 +35,7 @@ public class TimerDisplay : MonoBehaviour
         if(paused)
         {
             paused = false;
-            tempTime3 = Time.time;
+            resumeTime = Time.time;
         }
     }
 
@@ -46,7 +46,7 @@ public class TimerDisplay : MonoBehaviour
 
         if (paused && !gameEnded)
         {
-            tempTime2 += Time.deltaTime;
+            pauseTime += Time.deltaTime;
         }
     }
 
@@ -64,7 +64,7 @@ public class TimerDisplay : MonoBehaviour
 
         if (paused)
         {
-            tempTime2 = Time.time;
+            pauseTime = Time.time;
         }
     }
 
