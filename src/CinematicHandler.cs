@@ -14,7 +14,7 @@ public class CinematicHandler : MonoBehaviour
     private float moveUpAmount = 20f;
     private float secondsToMove = 10f;
     private float currentProgressTime;
-    private float currentProgress;
+    private float currentHeight;
     public float currentTime;
     private Cinematics cinematic;
 
@@ -54,11 +54,11 @@ public class CinematicHandler : MonoBehaviour
                 // 0.5 and the camera sits 10 units above startPosition.
                 currentProgressTime = Mathf.InverseLerp(startTime, calculatedEndTime, Time.time);
                 
-                currentProgress =
+                currentHeight =
                     Mathf.Lerp(startPosition.y, startPosition.y + moveUpAmount, currentProgressTime);
                 
                 
-                var newPos = new Vector3(transform.position.x, currentProgress, transform.position.z);
+                var newPos = new Vector3(transform.position.x, currentHeight, transform.position.z);
                 
                 gameObject.transform.position = newPos;
                 
