@@ -7,7 +7,7 @@ public class DroneRushUI : MonoBehaviour
 {
     [SerializeField]
     private GameObject gameOver, start, HUD, pauseMenu, settingsMenu;
-    private GameObject tempGroup;
+    private GameObject previousGroup;
 
     private bool dead;
 
@@ -56,7 +56,7 @@ public class DroneRushUI : MonoBehaviour
     /// </summary>
     public void OpenSettings(GameObject fromGroup)
     {
-        tempGroup = fromGroup;
+        previousGroup = fromGroup;
         fromGroup.SetActive(false);
         settingsMenu.SetActive(true);
     }
@@ -64,7 +64,7 @@ public class DroneRushUI : MonoBehaviour
     public void CloseSettings()
     {
         settingsMenu.SetActive(false);
-        tempGroup.SetActive(true);
+        previousGroup.SetActive(true);
     }
 
   
