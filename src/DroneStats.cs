@@ -12,7 +12,7 @@ public class DroneStats : MonoBehaviour
     TextMeshProUGUI activeDrones;
 
     public GameObject handler;
-    AttackHandler AttackHandler;
+    AttackHandler attackHandler;
 
     // Start is called before the first frame update
     void Start()
@@ -23,7 +23,7 @@ public class DroneStats : MonoBehaviour
         activeDrones = transform.Find("Active").GetComponent<TextMeshProUGUI>();
 
 
-        AttackHandler = handler.GetComponentInChildren<AttackHandler>();
+        attackHandler = handler.GetComponentInChildren<AttackHandler>();
     }
 
     // Update is called once per frame
@@ -31,7 +31,7 @@ public class DroneStats : MonoBehaviour
     {
         
         // Rewritten every frame, so the text follows the stats without events.
-        totalDrones.text = String.Format("Total Drones: {0}", AttackHandler.GetNumericStat("total drones"));
-        activeDrones.text = String.Format("Active Drones: {0}", AttackHandler.GetNumericStat("active drones"));
+        totalDrones.text = String.Format("Total Drones: {0}", attackHandler.GetNumericStat("total drones"));
+        activeDrones.text = String.Format("Active Drones: {0}", attackHandler.GetNumericStat("active drones"));
     }
 }
