@@ -21,8 +21,8 @@ public class MainMenu : MonoBehaviour
     {
         //Menu management store logic
         
-        var transforms = transform.childCount;
-        for (var i = 0; i < transforms; i++)
+        var childCount = transform.childCount;
+        for (var i = 0; i < childCount; i++)
         {
             var curr = transform.GetChild(i).gameObject;
             Debug.Log(curr + ", " + curr.name);
