@@ -73,8 +73,8 @@ public class PlayerCam : MonoBehaviour
         throw new System.NotImplementedException();
     }
 
-    public void SetSensitivity(float sensitivty)
+    public void SetSensitivity(float sensitivity)
     {
-        mouseSens = sensitivty;
+        mouseSens = sensitivity;
     }
 }
