@@ -23,10 +23,10 @@ public class RocketPropell : MonoBehaviour
     //Velocity before failsafe stops rocket
     public float velCap = 50;
 
-    public void freezeChange(bool state, float speed1)
+    public void freezeChange(bool state, float newSpeed)
     {
         propel = state;
-        speed = speed1;
+        speed = newSpeed;
     }
 
     /// <summary>
@@ -74,11 +74,9 @@ public class RocketPropell : MonoBehaviour
                 rocket.LookAt(target.transform.position);
             }
 
-            var power = 1;
-
             // An impulse is added every frame, so speed keeps growing for as long as propel stays
             // on.
-            rocket1.AddRelativeForce(Vector3.up * speed * power,
+            rocket1.AddRelativeForce(Vector3.up * speed,
                 ForceMode.Impulse); // v2- speed/50 unity engine doesnt handle
             Debug.Log(rocket1.velocity);
         }

@@ -33,7 +33,7 @@ namespace Zennelia
         [SerializeField] private float _deviationAmount = 50f;
         [SerializeField] private float _deviationSpeed = 2f;
 
-        public void freezeChange(bool state, float speed1)
+        public void freezeChange(bool state, float newSpeed)
         {
             propel = state;
         }
@@ -90,12 +90,12 @@ namespace Zennelia
             Debug.Log(gameObjects);
 
             //setting up a loop over every Player tagged object, and calculates the distance between the missile to each player,
-            //this value is then attributed to dis and added with play to sorted dictionary.
+            //this value is then attributed to distance and added with player to sorted dictionary.
 
-            foreach (GameObject play in gameObjects)
+            foreach (GameObject player in gameObjects)
             {
-                float dis = Vector3.Distance(_rb.transform.position, play.transform.position);
-                sortedDictionary.Add(dis, play);
+                float distance = Vector3.Distance(_rb.transform.position, player.transform.position);
+                sortedDictionary.Add(distance, player);
 
                 num++;
             }
@@ -124,11 +124,11 @@ namespace Zennelia
             // At 0.5 with _maxTimePrediction 1, the aim leads the player by 0.5 s of
             // CharacterController velocity, so the target needs that component.
             var predictionTime = Mathf.Lerp(0, _maxTimePrediction, leadTimePercentage);
-            Transform target1 = target.transform;
-            Debug.Log(target1);
-            CharacterController player1 = target.GetComponent<CharacterController>();
+            Transform targetTransform = target.transform;
+            Debug.Log(targetTransform);
+            CharacterController playerController = target.GetComponent<CharacterController>();
 
-            _standardPrediction = target1.position + player1.velocity * predictionTime;
+            _standardPrediction = targetTransform.position + playerController.velocity * predictionTime;
             Debug.Log(_standardPrediction);
 
 
