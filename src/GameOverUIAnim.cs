@@ -27,7 +27,6 @@ public class GameOverUIAnim : MonoBehaviour
     private void OnEnable()
     {
         Debug.LogError($"Time: {timer.time}");
-        var UIAnim = gameObject.GetComponent<Animator>();
         float t = timer.time;
         int seconds = (int)(t % 60);
         int minutes = (int)(t / 60);

@@ -142,10 +142,6 @@ namespace UnityEngine
         public float intensity = 1;
     }
 
-    public class Animator : Behaviour
-    {
-    }
-
     public static class Shader
     {
         private static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
