@@ -95,7 +95,7 @@ public class PauseHandler : MonoBehaviour
 
     public void LoadScene(string scene)
     {
-        StartCoroutine(GoToMenu(scene));
+        StartCoroutine(GoToScene(scene));
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public class PauseHandler : MonoBehaviour
             Debug.Log("Loading scene");
         }
     }
-    IEnumerator GoToMenu(string sceneName)
+    IEnumerator GoToScene(string sceneName)
     {
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneName);
 
