@@ -53,7 +53,7 @@ namespace Zennelia
             }
 
             // The aim point is the target shifted by offset along world z.
-            Vector3 rotatedTarget = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z + offset);
+            Vector3 aimPoint = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z + offset);
 
             // While propel is set, the velocity is left to physics instead of being reset forward
             // every step.
@@ -65,7 +65,7 @@ namespace Zennelia
 
             // InverseLerp clamps to 0..1. A distance of 1 or less gives 0, 300 or more gives 1,
             // and 150.5 gives 0.5.
-            float leadTimePercentage = Mathf.InverseLerp(_minDistancePredict, _maxDistancePredict, Vector3.Distance(transform.position, rotatedTarget));
+            float leadTimePercentage = Mathf.InverseLerp(_minDistancePredict, _maxDistancePredict, Vector3.Distance(transform.position, aimPoint));
 
 
             PredictMovement(leadTimePercentage);
